@@ -45,9 +45,9 @@ public class GearCamControl : MonoBehaviour {
 			float total = Input.mousePosition.x-startMousePos.x;
 			
 			
-			// With a 1 m path (50 px), a 100 px drag gives 0.5. Drags under 50 px exceed 1, and
+			// With a 1 m path (50 px), a 25 px drag gives 0.5. Drags over 50 px exceed 1, and
 			// Lerp clamps that to the full distance.
-			float percentage=maxDistPixels/total;
+			float percentage=total/maxDistPixels;
 			Debug.Log("lerp percentage "+percentage+"");
 			
 			srcPos = transform.position;

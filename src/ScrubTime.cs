@@ -31,9 +31,8 @@ public class ScrubTime : MonoBehaviour {
 		AudioSource[] inAudios = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
 		foreach(AudioSource inAudio in inAudios)
 		{
-			// Truncates inTime to whole seconds; at 44100 Hz a time of 12.7 gives sample 529200,
-			// which is 12 seconds.
-			inAudio.timeSamples = inAudio.clip.frequency * (int)inTime;
+			// The sample count of inTime; at 44100 Hz a time of 12.7 gives sample 560070.
+			inAudio.timeSamples = (int)(inAudio.clip.frequency * inTime);
 		}
 		
 		Animation[] inAnimations = FindObjectsOfType(typeof(Animation)) as Animation[];

@@ -166,4 +166,35 @@ public class ShowTests {
 		Assert.True(glow.enabled);
 		Assert.Equal(1f, glow.material.color.a);
 	}
+
+	[Fact]
+	public void GearCamControlMovesTheCameraBySwipeLengthThenReturns() {
+		TheStage stage = Program.BuildScene();
+		Transform camera = stage.ovrCam.transform;
+		Program.Frames(1);
+		Player.Frame(0);
+		Input.mousePosition = new Vector3(25f, 0f, 0f);
+		Program.Frames(61);
+		ScriptTests.Near(camera.forward * 0.5f, camera.position);
+
+		Program.Frames(70);
+		ScriptTests.Near(Vector3.zero, camera.position);
+	}
+
+	[Fact]
+	public void ScrubTimeStartsTheShowAndJumpsAllAudioAndAnimationsToItsTime() {
+		TheStage stage = Program.BuildScene();
+		Program.Frames(1);
+		Player.Frame(-1, "s");
+		Assert.NotNull(GameObject.Find("Character"));
+		// 12.7 s at 44100 Hz, plus the samples that this frame's own playback adds.
+		foreach(AudioSource audio in Object.FindObjectsOfType(typeof(AudioSource))) {
+			Assert.Equal(560070 + (audio.isPlaying ? (int)(44100 * Time.deltaTime * audio.pitch) : 0), audio.timeSamples);
+		}
+		foreach(Animation animation in Object.FindObjectsOfType(typeof(Animation))) {
+			foreach(AnimationState state in animation) {
+				Assert.Equal(12.7f + Time.deltaTime * state.speed, state.time, 4);
+			}
+		}
+	}
 }
