@@ -134,7 +134,6 @@ namespace UnityEngine {
 		public static void Clear() {
 			GameObject.all.Clear();
 			Input.mousePosition = Vector3.zero;
-			Time.timeScale = 1f;
 		}
 
 		public static void Frame(int button = -1, string key = null) {

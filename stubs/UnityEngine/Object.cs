@@ -14,12 +14,12 @@ namespace UnityEngine {
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
-			GameObject copy = source.Copy(null);
+			Component source = (Component)original;
+			GameObject copy = source.gameObject.Copy(null);
 			copy.SetActive(true);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			return original is GameObject ? copy : copy.components[source.components.IndexOf((Component)original)];
+			return copy.components[source.gameObject.components.IndexOf(source)];
 		}
 
 		public static Object[] FindObjectsOfType(Type type) {
