@@ -105,6 +105,9 @@ public static class Program {
 		Frames(61);
 		Print("swipe 25 px", "camera at " + camera.position);
 		Frames(70);
+		Print("still held", "camera at " + camera.position);
+		Player.Release();
+		Frames(70);
 		Print("let go", "camera at " + camera.position);
 
 		Player.Frame(-1, "s");

@@ -26,12 +26,10 @@ public class GearCamControl : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {  
-		// The return branch also fires while the button is held, whenever no lerp is running and
-		// the camera is away from origin.
 		if(Input.GetMouseButtonDown(0)) {
 			startMousePos = Input.mousePosition;
 			destPos = transform.position + transform.forward * maxDistance;
-		}else if(!lerping && transform.position!=origPos) {
+		}else if(!Input.GetMouseButton(0) && !lerping && transform.position!=origPos) {
 			//perfom a return when let go
 			srcPos = transform.position;
 			destPos = origPos;

@@ -168,7 +168,7 @@ public class ShowTests {
 	}
 
 	[Fact]
-	public void GearCamControlMovesTheCameraBySwipeLengthThenReturns() {
+	public void GearCamControlMovesTheCameraBySwipeLengthThenReturnsWhenLetGo() {
 		TheStage stage = Program.BuildScene();
 		Transform camera = stage.ovrCam.transform;
 		Program.Frames(1);
@@ -177,6 +177,9 @@ public class ShowTests {
 		Program.Frames(61);
 		ScriptTests.Near(camera.forward * 0.5f, camera.position);
 
+		Program.Frames(70);
+		ScriptTests.Near(camera.forward * 0.5f, camera.position);
+		Player.Release();
 		Program.Frames(70);
 		ScriptTests.Near(Vector3.zero, camera.position);
 	}

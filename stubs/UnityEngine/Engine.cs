@@ -108,10 +108,12 @@ namespace UnityEngine {
 	public static class Input {
 		internal static int button = -1;
 		internal static string key;
+		internal static int held = -1;
 		// host: set by the player for the frames to come
 		public static Vector3 mousePosition;
 
 		public static bool GetMouseButtonDown(int b) { return b == button; }
+		public static bool GetMouseButton(int b) { return b == held; }
 		public static bool GetKeyDown(string name) { return name == key; }
 	}
 
@@ -129,16 +131,25 @@ namespace UnityEngine {
 		public static void LogWarning(object message) { Console.WriteLine(message); }
 	}
 
-	// host: the player, not Unity API. Frame runs one frame with the button and key pressed in it.
+	// host: the player, not Unity API. Frame runs one frame with the button and key pressed in it;
+	// the button stays held until Release.
 	public static class Player {
 		public static void Clear() {
 			GameObject.all.Clear();
 			Input.mousePosition = Vector3.zero;
+			Input.held = -1;
+		}
+
+		public static void Release() {
+			Input.held = -1;
 		}
 
 		public static void Frame(int button = -1, string key = null) {
 			Input.button = button;
 			Input.key = key;
+			if(button >= 0) {
+				Input.held = button;
+			}
 			MonoBehaviour[] scripts = (MonoBehaviour[])Object.FindObjectsOfType(typeof(MonoBehaviour));
 			foreach(MonoBehaviour script in scripts.Where(s => !s.started && s.gameObject.activeInHierarchy)) {
 				script.started = true;
