@@ -137,7 +137,7 @@ namespace UnityEngine {
 		public static void Clear() {
 			GameObject.all.Clear();
 			Input.mousePosition = Vector3.zero;
-			Input.held = -1;
+			Release();
 		}
 
 		public static void Release() {
