@@ -26,8 +26,8 @@ public class AssCannon : MonoBehaviour {
 		Ass.localRotation = Quaternion.identity;
 		// This also reaches instances spawned earlier. Each is pointed at the active object named
 		// Scene, or at null if there is none.
-		foreach(SyncAnimToAudio SLC in transform.GetComponentsInChildren<SyncAnimToAudio>()){
-			SLC.audioObject = GameObject.Find("Scene");
+		foreach(SyncAnimToAudio sync in transform.GetComponentsInChildren<SyncAnimToAudio>()){
+			sync.audioObject = GameObject.Find("Scene");
 		}
 	}
 	void PlaySplosion() {
