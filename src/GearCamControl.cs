@@ -46,7 +46,7 @@ public class GearCamControl : MonoBehaviour {
 			// With a 1 m path (50 px), a 25 px drag gives 0.5. Drags over 50 px exceed 1, and
 			// Lerp clamps that to the full distance.
 			float percentage=total/maxDistPixels;
-			Debug.Log("lerp percentage "+percentage+"");
+			Debug.Log("lerp percentage "+percentage);
 			
 			srcPos = transform.position;
 			lerpToPos = Vector3.Lerp(origPos, destPos, percentage);
